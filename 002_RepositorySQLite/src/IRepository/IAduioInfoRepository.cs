@@ -1,0 +1,14 @@
+using Domain.Models.Master;
+using System.Collections.Generic;
+
+namespace IRepository
+{
+    public interface IAduioInfoRepository
+    {
+        int Add(AudioInfo model);
+        List<AudioInfo> GetList(string uid);
+        AudioInfo GetModel(long id);
+        void Update(AudioInfo model);
+        void Delete(long id);
+    }
+}
