@@ -13,6 +13,19 @@ namespace RepositorySQLite
 {
     public class RecordInfoRepository : IRecordInfoRepository
     {
+        public RecordInfoRepository()
+        {
+            if (!UserDBContext.CreateTable(nameof(RecordInfo), UserDBContext.RecordInfoTable))
+            {
+                throw new Exception("RecordInfoTable create error");
+            }
+            // Delete and the paged search also read RecordDetail.
+            if (!UserDBContext.CreateTable(nameof(RecordDetail), UserDBContext.RecordDetailTable))
+            {
+                throw new Exception("RecordDetailTable create error");
+            }
+        }
+
         /// <summary>
         /// 新增
         /// </summary>
@@ -228,6 +241,14 @@ namespace RepositorySQLite
 
     public class RecordDetailRepository : IRecordDetailRepository
     {
+        public RecordDetailRepository()
+        {
+            if (!UserDBContext.CreateTable(nameof(RecordDetail), UserDBContext.RecordDetailTable))
+            {
+                throw new Exception("RecordDetailTable create error");
+            }
+        }
+
         /// <summary>
         /// 新增
         /// </summary>
@@ -485,6 +506,10 @@ namespace RepositorySQLite.Master
         public static string AudioInfoTable => "CREATE TABLE IF NOT EXISTS AudioInfo ( Id INTEGER PRIMARY KEY AUTOINCREMENT, Uid TEXT, Name TEXT, LanFrom TEXT, LanTo TEXT, Size TEXT, CreateTime INTEGER, LongTime INTEGER, State INTEGER, LocalPath TEXT, FileId TEXT, Description TEXT );";
         /// 音频明细表
         public static string AudioDetailTable => "CREATE TABLE IF NOT EXISTS AudioDetail ( Id INTEGER PRIMARY KEY AUTOINCREMENT, AudioId INTEGER, Source TEXT, Target TEXT, StartTime TEXT, EndTime TEXT, Description TEXT );";
+        /// 记录主表
+        public static string RecordInfoTable => "CREATE TABLE IF NOT EXISTS RecordInfo ( Id INTEGER PRIMARY KEY AUTOINCREMENT, UserId TEXT, RecordType TEXT, RecordName TEXT, VedioPath TEXT, CreateTime DATETIME, FromLanguage TEXT, ToLanguage TEXT, ServiceType TEXT, Extend1 TEXT, Extend2 TEXT, Extend3 TEXT, Extend4 TEXT, Extend5 TEXT );";
+        /// 记录明细表
+        public static string RecordDetailTable => "CREATE TABLE IF NOT EXISTS RecordDetail ( Id INTEGER PRIMARY KEY AUTOINCREMENT, RecordId INTEGER, Original TEXT, Translation TEXT, CreateTime DATETIME, BeginTime TEXT, EndTime TEXT, Extend1 TEXT, Extend2 TEXT, Extend3 TEXT, Extend4 TEXT, Extend5 TEXT );";
         public static bool CreateTable(string name, string tableQuery)
         {
             try
