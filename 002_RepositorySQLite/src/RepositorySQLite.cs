@@ -425,7 +425,7 @@ namespace RepositorySQLite
                         }
                         System.Data.SQLite.SQLiteCommand cmd = (System.Data.SQLite.SQLiteCommand)conn.CreateCommand();
                         cmd.CommandText = sql;
-                        return cmd.ExecuteNonQuery() > 0;
+                        return cmd.ExecuteNonQuery() >= 0;
                     }
                     else
                     {
@@ -461,9 +461,9 @@ namespace RepositorySQLite
                     if (i == 0)
                     {
                         System.Data.SQLite.SQLiteCommand cmd = (System.Data.SQLite.SQLiteCommand)conn.CreateCommand();
-                        sql = $"CREATE TABLE {tableName} (ID NTEGER PRIMARY KEY ASC AUTOINCREMENT)";
+                        sql = $"CREATE TABLE {tableName} (ID INTEGER PRIMARY KEY ASC AUTOINCREMENT)";
                         cmd.CommandText = sql;
-                        return cmd.ExecuteNonQuery() > 0;
+                        return cmd.ExecuteNonQuery() >= 0;
                     }
                     else
                         return true;
