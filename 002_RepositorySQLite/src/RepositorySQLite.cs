@@ -96,7 +96,7 @@ namespace RepositorySQLite
             {
                 using (MasterDBContext dbContext = new MasterDBContext())
                 {
-                    return dbContext.RecordInfos.OrderByDescending(t => t.CreateTime).ToList();
+                    return dbContext.RecordInfos.Where(t => begin == null || t.CreateTime >= begin).OrderByDescending(t => t.CreateTime).ToList();
                 }
             }
             catch (Exception e)
@@ -136,7 +136,7 @@ namespace RepositorySQLite
                 {
                     if (string.IsNullOrEmpty(likeKey))
                     {
-                        var rcinfos = dbContext.RecordInfos.Where(p => p.UserId == uid && (string.IsNullOrEmpty(grounp) || grounp.Equals(p.Extend4 ?? "talriNor1234")) && (p.RecordType.StartsWith(RecordType))).OrderByDescending(p => p.Id);
+                        var rcinfos = dbContext.RecordInfos.Where(p => p.UserId == uid && (string.IsNullOrEmpty(grounp) || grounp.Equals(p.Extend4 ?? "talriNor1234")) && (string.IsNullOrEmpty(RecordType) || p.RecordType.StartsWith(RecordType))).OrderByDescending(p => p.Id);
                         var q = rcinfos.Skip(pageSize * pageNum).Take(pageSize);
                         totalCount = rcinfos.Count();
                         return q.ToList();
@@ -146,9 +146,9 @@ namespace RepositorySQLite
                     var distinctIds = ids.Distinct();
                     var rcinfos1 = dbContext.RecordInfos.Where(p =>
                                 p.UserId == uid
-                                && ((p.UserId == uid && distinctIds.Contains(p.Id)) || (p.RecordName.Contains(likeKey) && (string.IsNullOrEmpty(grounp) || grounp.Equals(p.Extend4 ?? "talriNor1234")))
-                                )
-                                && (p.RecordType.StartsWith(RecordType)))
+                                && ((p.UserId == uid && distinctIds.Contains(p.Id)) || p.RecordName.Contains(likeKey))
+                                && (string.IsNullOrEmpty(grounp) || grounp.Equals(p.Extend4 ?? "talriNor1234"))
+                                && (string.IsNullOrEmpty(RecordType) || p.RecordType.StartsWith(RecordType)))
                                 .OrderByDescending(p => p.Id);
                     var q1 = rcinfos1.Skip(pageSize * pageNum).Take(pageSize);
                     totalCount = rcinfos1.Count();

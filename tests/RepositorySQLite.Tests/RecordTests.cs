@@ -24,6 +24,7 @@ namespace RepositorySQLite.Tests
             Assert.Equal(new DateTime(2030, 1, 1, 8, 30, 0), repository.GetModel((long)newest).CreateTime);
             var all = repository.GetList().Select(p => p.Id).ToList();
             Assert.True(all.IndexOf(newest) < all.IndexOf(middle) && all.IndexOf(middle) < all.IndexOf(oldest));
+            Assert.Equal(new long[] { newest, middle }, repository.GetList(new DateTime(2024, 1, 1)).Where(p => p.UserId == uid).Select(p => p.Id));
             Assert.Equal(new long[] { oldest, newest, middle }, repository.GetList(uid).Select(p => p.Id).OrderBy(p => p));
 
             var model = repository.GetModel((long)middle);
@@ -66,12 +67,14 @@ namespace RepositorySQLite.Tests
             var named = repository.Add(new RecordInfo { UserId = uid, RecordType = "audio", RecordName = "budget review", Extend4 = "work" });
             var translated = repository.Add(new RecordInfo { UserId = uid, RecordType = "audio", RecordName = "lecture" });
             var other = repository.Add(new RecordInfo { UserId = uid, RecordType = "audio", RecordName = "holiday", Extend4 = "work" });
-            repository.Add(new RecordInfo { UserId = uid, RecordType = "video", RecordName = "budget video", Extend4 = "work" });
+            var video = repository.Add(new RecordInfo { UserId = uid, RecordType = "video", RecordName = "budget video", Extend4 = "work" });
             new RecordDetailRepository().Add(new RecordDetail { RecordId = translated, Original = "预算", Translation = "the budget" });
             int total;
 
             var found = repository.GetList(uid, "budget", 10, 0, out total, "", "aud");
             Assert.Equal(new long[] { translated, named }, found.Select(p => p.Id));
+            Assert.Equal(2, total);
+            Assert.Equal(new long[] { video, named }, repository.GetList(uid, "budget", 10, 0, out total, "work").Select(p => p.Id));
             Assert.Equal(2, total);
 
             var grouped = repository.GetList(uid, "", 10, 0, out total, "work", "aud");
@@ -80,6 +83,8 @@ namespace RepositorySQLite.Tests
             var secondPage = repository.GetList(uid, null, 2, 1, out total, "", "aud");
             Assert.Equal(new long[] { named }, secondPage.Select(p => p.Id));
             Assert.Equal(3, total);
+            repository.GetList(uid, "", 10, 0, out total);
+            Assert.Equal(4, total);
         }
 
         [Fact]
