@@ -9,7 +9,7 @@ namespace IRepository
         void Add(List<RecordDetail> model);
         List<RecordDetail> GetList(long recordId);
         List<RecordDetail> GetList(string extend1);
-        RecordDetail GetModel(long recordId);
+        RecordDetail GetModel(long id);
         void Update(RecordDetail model);
     }
 }

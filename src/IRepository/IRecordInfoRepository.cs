@@ -11,7 +11,7 @@ namespace IRepository
         RecordInfo GetRecordInfo(string extend1);
         List<RecordInfo> GetList(DateTime? begin = null);
         List<RecordInfo> GetList(string uid);
-        List<RecordInfo> GetList(string uid, string likeKey, int pageSize, int pageNum, out int totalCount, string grounp = "", string RecordType = null);
+        List<RecordInfo> GetList(string uid, string likeKey, int pageSize, int pageNum, out int totalCount, string group = "", string RecordType = null);
         RecordInfo GetModel(string name);
         RecordInfo GetModel(long id);
         void Delete(int Id);

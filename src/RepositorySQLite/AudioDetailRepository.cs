@@ -145,13 +145,13 @@ namespace RepositorySQLite
             {
                 using (var context = new MasterDBContext())
                 {
-                    var model = context.AudioDetails.Where(m => m.AudioId == audioId);
+                    var details = context.AudioDetails.Where(m => m.AudioId == audioId);
                     // Count() runs a separate count query, so nothing is saved when no segment
                     // matches. RemoveRange then enumerates the query again, loading each row to
                     // mark it deleted before the single SaveChanges.
-                    if (model != null && model.Count()>0)
+                    if (details != null && details.Count()>0)
                     {
-                        context.AudioDetails.RemoveRange(model);
+                        context.AudioDetails.RemoveRange(details);
                         context.SaveChanges();
                     }
                 }

@@ -14,7 +14,7 @@ using System.Data.Entity;
 
 namespace RepositorySQLite
 {
-    public class AudioInfoRepository : IAduioInfoRepository
+    public class AudioInfoRepository : IAudioInfoRepository
     {
         public AudioInfoRepository()
         {
@@ -111,8 +111,8 @@ namespace RepositorySQLite
                             // Detail removals are only queued here and are flushed with the
                             // entry's own delete by the single SaveChanges below. Any failure
                             // while queuing them is swallowed, so the entry is still deleted.
-                            var _NewMarkAudioList = context.AudioDetails.Where(m => m.AudioId == model.Id);
-                            context.AudioDetails.RemoveRange(_NewMarkAudioList);
+                            var details = context.AudioDetails.Where(m => m.AudioId == model.Id);
+                            context.AudioDetails.RemoveRange(details);
                         }
                         catch (system.Exception)
                         {

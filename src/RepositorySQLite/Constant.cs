@@ -32,6 +32,6 @@ namespace RepositorySQLite
         /// <summary>
         /// 数据库路径
         /// </summary>
-        public static readonly string DatabaseDiretory = $@"{AppDomain.CurrentDomain.BaseDirectory}\data";
+        public static readonly string DatabaseDirectory = $@"{AppDomain.CurrentDomain.BaseDirectory}\data";
     }
 }

@@ -16,12 +16,12 @@ namespace RepositorySQLite
         /// Passing true lets the context own the connection, so disposing the context also disposes
         /// the connection.
         /// </summary>
-        public MasterDBContext() : base(InitConnectionString(), true)
+        public MasterDBContext() : base(CreateConnection(), true)
         {
 
         }
 
-        static SQLiteConnection InitConnectionString()
+        static SQLiteConnection CreateConnection()
         {
             var connection = new SQLiteConnection
             {

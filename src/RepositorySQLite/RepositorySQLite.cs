@@ -128,7 +128,7 @@ namespace RepositorySQLite
         /// </summary>
         /// <param name="uid"></param>
         /// <returns></returns>
-        public List<RecordInfo> GetList(string uid, string likeKey, int pageSize, int pageNum, out int totalCount, string grounp = "", string RecordType = null)
+        public List<RecordInfo> GetList(string uid, string likeKey, int pageSize, int pageNum, out int totalCount, string group = "", string RecordType = null)
         {
             try
             {
@@ -136,7 +136,7 @@ namespace RepositorySQLite
                 {
                     if (string.IsNullOrEmpty(likeKey))
                     {
-                        var rcinfos = dbContext.RecordInfos.Where(p => p.UserId == uid && (string.IsNullOrEmpty(grounp) || grounp.Equals(p.Extend4 ?? "talriNor1234")) && (string.IsNullOrEmpty(RecordType) || p.RecordType.StartsWith(RecordType))).OrderByDescending(p => p.Id);
+                        var rcinfos = dbContext.RecordInfos.Where(p => p.UserId == uid && (string.IsNullOrEmpty(group) || group.Equals(p.Extend4 ?? "talriNor1234")) && (string.IsNullOrEmpty(RecordType) || p.RecordType.StartsWith(RecordType))).OrderByDescending(p => p.Id);
                         var q = rcinfos.Skip(pageSize * pageNum).Take(pageSize);
                         totalCount = rcinfos.Count();
                         return q.ToList();
@@ -147,7 +147,7 @@ namespace RepositorySQLite
                     var rcinfos1 = dbContext.RecordInfos.Where(p =>
                                 p.UserId == uid
                                 && ((p.UserId == uid && distinctIds.Contains(p.Id)) || p.RecordName.Contains(likeKey))
-                                && (string.IsNullOrEmpty(grounp) || grounp.Equals(p.Extend4 ?? "talriNor1234"))
+                                && (string.IsNullOrEmpty(group) || group.Equals(p.Extend4 ?? "talriNor1234"))
                                 && (string.IsNullOrEmpty(RecordType) || p.RecordType.StartsWith(RecordType)))
                                 .OrderByDescending(p => p.Id);
                     var q1 = rcinfos1.Skip(pageSize * pageNum).Take(pageSize);
@@ -327,20 +327,20 @@ namespace RepositorySQLite
         /// <summary>
         /// 查询
         /// </summary>
-        /// <param name="recordId"></param>
+        /// <param name="id"></param>
         /// <returns></returns>
-        public RecordDetail GetModel(long recordId)
+        public RecordDetail GetModel(long id)
         {
             try
             {
                 using (MasterDBContext dbContext = new MasterDBContext())
                 {
-                    return dbContext.RecordDetails.FirstOrDefault(t => t.Id == recordId);
+                    return dbContext.RecordDetails.FirstOrDefault(t => t.Id == id);
                 }
             }
             catch (Exception ex)
             {
-                throw new Exception(string.Format("GetModel error.recordId:{0}.msg:{1}", (object)recordId, (object)ex.Message), ex);
+                throw new Exception(string.Format("GetModel error.recordId:{0}.msg:{1}", (object)id, (object)ex.Message), ex);
             }
         }
 
@@ -370,7 +370,7 @@ namespace RepositorySQLite
         /// <returns></returns>
         private string GetConnectionString(string dbName)
         {
-            string connectionString = String.Format("Data Source={0}\\{1};Synchronous=Off;", Constant.DatabaseDiretory, dbName);
+            string connectionString = String.Format("Data Source={0}\\{1};Synchronous=Off;", Constant.DatabaseDirectory, dbName);
             return connectionString;
         }
 
@@ -419,9 +419,9 @@ namespace RepositorySQLite
                     if (columnIndex < 0)
                     {
                         sql = $"ALTER TABLE {column.Table} ADD COLUMN {column.Column} {column.DataType} ";
-                        if (column.DefultValue != null)
+                        if (column.DefaultValue != null)
                         {
-                            sql += $"Default '{column.DefultValue.ToString().Replace("'", "''")}'";
+                            sql += $"Default '{column.DefaultValue.ToString().Replace("'", "''")}'";
                         }
                         System.Data.SQLite.SQLiteCommand cmd = (System.Data.SQLite.SQLiteCommand)conn.CreateCommand();
                         cmd.CommandText = sql;
@@ -453,11 +453,11 @@ namespace RepositorySQLite
                 using (conn = new SQLiteConnection(GetConnectionString(DBName)))
                 {
                     conn.Open();
-                    var command2 = conn.CreateCommand();
+                    var command = conn.CreateCommand();
                     sql = "SELECT COUNT(*) FROM sqlite_master where type='table' and name=@name;";
-                    command2.CommandText = sql;
-                    command2.Parameters.AddWithValue("@name", tableName);
-                    int i = Convert.ToInt32(command2.ExecuteScalar());
+                    command.CommandText = sql;
+                    command.Parameters.AddWithValue("@name", tableName);
+                    int i = Convert.ToInt32(command.ExecuteScalar());
                     if (i == 0)
                     {
                         System.Data.SQLite.SQLiteCommand cmd = (System.Data.SQLite.SQLiteCommand)conn.CreateCommand();

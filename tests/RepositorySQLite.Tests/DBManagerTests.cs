@@ -16,12 +16,12 @@ namespace RepositorySQLite.Tests
             var columns = new List<DBColumn>();
             foreach (var name in names)
             {
-                columns.Add(new DBColumn { DBName = db, Table = "Foo", Column = name, DataType = "TEXT", DefultValue = name == "Note" ? "it's" : null });
+                columns.Add(new DBColumn { DBName = db, Table = "Foo", Column = name, DataType = "TEXT", DefaultValue = name == "Note" ? "it's" : null });
             }
             return columns;
         }
 
-        public void Dispose() => File.Delete(Constant.DatabaseDiretory + "\\" + db);
+        public void Dispose() => File.Delete(Constant.DatabaseDirectory + "\\" + db);
 
         [Fact]
         public void CreateTable_MakesTheTableWithItsColumnsAndDefaults()

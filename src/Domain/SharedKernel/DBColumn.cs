@@ -24,6 +24,6 @@ namespace Domain.SharedKernel
         /// <summary>
         /// 默认值
         /// </summary>
-        public object DefultValue { get; set; }
+        public object DefaultValue { get; set; }
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace IRepository
 {
-    public interface IAduioInfoRepository
+    public interface IAudioInfoRepository
     {
         int Add(AudioInfo model);
         List<AudioInfo> GetList(string uid);
