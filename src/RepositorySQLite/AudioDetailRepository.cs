@@ -11,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
-using system = System;
 
 namespace RepositorySQLite
 {
@@ -23,7 +22,7 @@ namespace RepositorySQLite
             // AudioDetail table.
             if (!UserDBContext.CreateTable(nameof(AudioDetail), UserDBContext.AudioDetailTable))
             {
-                throw new system.Exception("AudioDetailTable create error");
+                throw new Exception("AudioDetailTable create error");
             }
         }
 
@@ -40,9 +39,9 @@ namespace RepositorySQLite
                     return (int)model.Id;
                 }
             }
-            catch (system.Exception ex)
+            catch (Exception ex)
             {
-                throw new system.Exception($"Insert into AudioDetail error", ex);
+                throw new Exception("Insert into AudioDetail error", ex);
             }
         }
 
@@ -60,9 +59,9 @@ namespace RepositorySQLite
                     return model;
                 }
             }
-            catch (system.Exception ex)
+            catch (Exception ex)
             {
-                throw new system.Exception($"Insert into AudioInfo error", ex);
+                throw new Exception("Insert into AudioInfo error", ex);
             }
         }
 
@@ -77,9 +76,9 @@ namespace RepositorySQLite
                     return context.AudioDetails.Where(p => p.AudioId == audioId).OrderBy(p => p.Id).ToList();
                 }
             }
-            catch (system.Exception ex)
+            catch (Exception ex)
             {
-                throw new system.Exception("Get GetList error." + $"msg:{ex.Message}", ex);
+                throw new Exception($"Get GetList error.msg:{ex.Message}", ex);
             }
         }
 
@@ -92,9 +91,9 @@ namespace RepositorySQLite
                     return context.AudioDetails.FirstOrDefault(t => t.Id == id);
                 }
             }
-            catch (system.Exception ex)
+            catch (Exception ex)
             {
-                throw new system.Exception($"GetModel error.id:{id}." + $"msg:{ex.Message}", ex);
+                throw new Exception($"GetModel error.id:{id}.msg:{ex.Message}", ex);
             }
         }
 
@@ -111,9 +110,9 @@ namespace RepositorySQLite
                     context.SaveChanges();
                 }
             }
-            catch (system.Exception ex)
+            catch (Exception ex)
             {
-                throw new system.Exception($"Update into AudioDetail errors.recordId:{model.AudioId}." + $"msg:{ex.Message}", ex);
+                throw new Exception($"Update into AudioDetail errors.recordId:{model.AudioId}.msg:{ex.Message}", ex);
             }
         }
 
@@ -134,9 +133,9 @@ namespace RepositorySQLite
                     }
                 }
             }
-            catch (system.Exception ex)
+            catch (Exception ex)
             {
-                throw new system.Exception("MarkInfo Delete error." + $"msg:{ex.Message}", ex);
+                throw new Exception($"MarkInfo Delete error.msg:{ex.Message}", ex);
             }
         }
         public void DeleteList(long audioId)
@@ -156,9 +155,9 @@ namespace RepositorySQLite
                     }
                 }
             }
-            catch (system.Exception ex)
+            catch (Exception ex)
             {
-                throw new system.Exception("MarkInfo Delete error." + $"msg:{ex.Message}", ex);
+                throw new Exception($"MarkInfo Delete error.msg:{ex.Message}", ex);
             }
         }
 

@@ -6,7 +6,7 @@
  */
 using Domain.Models.Master;
 using IRepository;
-using system = System;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using RepositorySQLite.Master;
@@ -22,7 +22,7 @@ namespace RepositorySQLite
             // an instance exists only after that call succeeds.
             if (!UserDBContext.CreateTable(nameof(AudioInfo), UserDBContext.AudioInfoTable))
             {
-                throw new system.Exception("AudioInfoTable create error");
+                throw new Exception("AudioInfoTable create error");
             }
         }
 
@@ -39,9 +39,9 @@ namespace RepositorySQLite
                     return (int)model.Id;
                 }
             }
-            catch (system.Exception ex)
+            catch (Exception ex)
             {
-                throw new system.Exception($"Insert into AudioInfo error", ex);
+                throw new Exception("Insert into AudioInfo error", ex);
             }
         }
 
@@ -56,9 +56,9 @@ namespace RepositorySQLite
                     return context.AudioInfos.Where(p => p.Uid == uid).OrderBy(p => p.Id).ToList();
                 }
             }
-            catch (system.Exception ex)
+            catch (Exception ex)
             {
-                throw new system.Exception("Get GetList error." + $"msg:{ex.Message}", ex);
+                throw new Exception($"Get GetList error.msg:{ex.Message}", ex);
             }
         }
 
@@ -71,9 +71,9 @@ namespace RepositorySQLite
                     return context.AudioInfos.FirstOrDefault(t => t.Id == id);
                 }
             }
-            catch (system.Exception ex)
+            catch (Exception ex)
             {
-                throw new system.Exception($"GetModel error.id:{id}." + $"msg:{ex.Message}", ex);
+                throw new Exception($"GetModel error.id:{id}.msg:{ex.Message}", ex);
             }
         }
 
@@ -91,9 +91,9 @@ namespace RepositorySQLite
                     context.SaveChanges();
                 }
             }
-            catch (system.Exception ex)
+            catch (Exception ex)
             {
-                throw new system.Exception($"Update into AudioInfo errors.id:{model.Id}." + $"msg:{ex.Message}", ex);
+                throw new Exception($"Update into AudioInfo errors.id:{model.Id}.msg:{ex.Message}", ex);
             }
         }
 
@@ -114,7 +114,7 @@ namespace RepositorySQLite
                             var details = context.AudioDetails.Where(m => m.AudioId == model.Id);
                             context.AudioDetails.RemoveRange(details);
                         }
-                        catch (system.Exception)
+                        catch (Exception)
                         {
                         }
                         context.AudioInfos.Attach(model);
@@ -123,9 +123,9 @@ namespace RepositorySQLite
                     }
                 }
             }
-            catch (system.Exception exe)
+            catch (Exception exe)
             {
-                throw new system.Exception("MarkInfo Delete error." + $"msg:{exe.Message}", exe);
+                throw new Exception($"MarkInfo Delete error.msg:{exe.Message}", exe);
             }
         }
     }

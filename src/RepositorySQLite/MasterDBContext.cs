@@ -23,15 +23,14 @@ namespace RepositorySQLite
 
         static SQLiteConnection CreateConnection()
         {
-            var connection = new SQLiteConnection
+            return new SQLiteConnection
             {
                 ConnectionString = Constant.MasterDBConnection
             };
-            return connection;
         }
 
-        public DbSet<RepositorySQLite.Models.RecordDetail> RecordDetails { get; set; }
-        public DbSet<RepositorySQLite.Models.RecordInfo> RecordInfos { get; set; }
+        public DbSet<RecordDetail> RecordDetails { get; set; }
+        public DbSet<RecordInfo> RecordInfos { get; set; }
 
         public DbSet<AudioInfo> AudioInfos { get; set; }
         public DbSet<AudioDetail> AudioDetails { get; set; }

@@ -1,7 +1,5 @@
-using Domain.Models;
 using Domain.SharedKernel;
 using IRepository;
-using RepositorySQLite;
 using RepositorySQLite.Master;
 using RepositorySQLite.Models;
 using System;
@@ -44,7 +42,7 @@ namespace RepositorySQLite
             }
             catch (Exception e)
             {
-                throw new Exception(string.Format("Insert into RecordInfo error"), e);
+                throw new Exception("Insert into RecordInfo error", e);
             }
         }
         /// <summary>
@@ -63,7 +61,7 @@ namespace RepositorySQLite
             }
             catch (Exception em)
             {
-                throw new Exception(string.Format("RecordInfo error"), em);
+                throw new Exception("RecordInfo error", em);
             }
         }
         /// <summary>
@@ -82,7 +80,7 @@ namespace RepositorySQLite
             }
             catch (Exception em)
             {
-                throw new Exception(string.Format("RecordInfo error"), em);
+                throw new Exception("RecordInfo error", em);
             }
         }
         /// <summary>
@@ -176,7 +174,7 @@ namespace RepositorySQLite
             }
             catch (Exception e)
             {
-                throw new Exception(string.Format("GetModel error.RecordName:{0}.msg:{1}", (object)name, (object)e.Message), e);
+                throw new Exception(string.Format("GetModel error.RecordName:{0}.msg:{1}", name, e.Message), e);
             }
         }
 
@@ -191,7 +189,7 @@ namespace RepositorySQLite
             }
             catch (Exception e)
             {
-                throw new Exception(string.Format("GetModel error.RecordName:{0}.msg:{1}", (object)id, (object)e.Message), e);
+                throw new Exception(string.Format("GetModel error.RecordName:{0}.msg:{1}", id, e.Message), e);
             }
         }
         /// <summary>
@@ -234,7 +232,7 @@ namespace RepositorySQLite
             }
             catch (Exception e)
             {
-                throw new Exception(string.Format("Update into RecordDetail errors.RecordName:{0}.msg:{1}", (object)model.RecordName, (object)e.Message), e);
+                throw new Exception(string.Format("Update into RecordDetail errors.RecordName:{0}.msg:{1}", model.RecordName, e.Message), e);
             }
         }
     }
@@ -267,7 +265,7 @@ namespace RepositorySQLite
             }
             catch (Exception e)
             {
-                throw new Exception(string.Format("Insert into RecordDetail error"), e);
+                throw new Exception("Insert into RecordDetail error", e);
             }
         }
 
@@ -283,7 +281,7 @@ namespace RepositorySQLite
             }
             catch (Exception e)
             {
-                throw new Exception(string.Format("Insert into RecordDetail error"), e);
+                throw new Exception("Insert into RecordDetail error", e);
             }
         }
         /// <summary>
@@ -340,7 +338,7 @@ namespace RepositorySQLite
             }
             catch (Exception ex)
             {
-                throw new Exception(string.Format("GetModel error.recordId:{0}.msg:{1}", (object)id, (object)ex.Message), ex);
+                throw new Exception(string.Format("GetModel error.recordId:{0}.msg:{1}", id, ex.Message), ex);
             }
         }
 
@@ -357,7 +355,7 @@ namespace RepositorySQLite
             }
             catch (Exception e)
             {
-                throw new Exception(string.Format("Update into RecordDetail errors.recordId:{0}.msg:{1}", (object)model.RecordId, (object)e.Message), e);
+                throw new Exception(string.Format("Update into RecordDetail errors.recordId:{0}.msg:{1}", model.RecordId, e.Message), e);
             }
         }
     }
@@ -370,8 +368,7 @@ namespace RepositorySQLite
         /// <returns></returns>
         private string GetConnectionString(string dbName)
         {
-            string connectionString = String.Format("Data Source={0}\\{1};Synchronous=Off;", Constant.DatabaseDirectory, dbName);
-            return connectionString;
+            return String.Format("Data Source={0}\\{1};Synchronous=Off;", Constant.DatabaseDirectory, dbName);
         }
 
         /// <summary>
@@ -405,11 +402,10 @@ namespace RepositorySQLite
         }
         public bool AlterTableAddColumn(DBColumn column)
         {
-            SQLiteConnection conn = null;
             string sql = "";
             try
             {
-                using (conn = new SQLiteConnection(GetConnectionString(column.DBName)))
+                using (SQLiteConnection conn = new SQLiteConnection(GetConnectionString(column.DBName)))
                 {
                     conn.Open();
                     SQLiteDataAdapter adapter = new SQLiteDataAdapter($"select * from {column.Table} limit 0", conn);
@@ -423,7 +419,7 @@ namespace RepositorySQLite
                         {
                             sql += $"Default '{column.DefaultValue.ToString().Replace("'", "''")}'";
                         }
-                        System.Data.SQLite.SQLiteCommand cmd = (System.Data.SQLite.SQLiteCommand)conn.CreateCommand();
+                        SQLiteCommand cmd = conn.CreateCommand();
                         cmd.CommandText = sql;
                         return cmd.ExecuteNonQuery() >= 0;
                     }
@@ -446,21 +442,19 @@ namespace RepositorySQLite
         /// <returns></returns>
         private bool NewTable(string tableName, string DBName)
         {
-            SQLiteConnection conn = null;
             string sql = "";
             try
             {
-                using (conn = new SQLiteConnection(GetConnectionString(DBName)))
+                using (SQLiteConnection conn = new SQLiteConnection(GetConnectionString(DBName)))
                 {
                     conn.Open();
                     var command = conn.CreateCommand();
                     sql = "SELECT COUNT(*) FROM sqlite_master where type='table' and name=@name;";
                     command.CommandText = sql;
                     command.Parameters.AddWithValue("@name", tableName);
-                    int i = Convert.ToInt32(command.ExecuteScalar());
-                    if (i == 0)
+                    if (Convert.ToInt32(command.ExecuteScalar()) == 0)
                     {
-                        System.Data.SQLite.SQLiteCommand cmd = (System.Data.SQLite.SQLiteCommand)conn.CreateCommand();
+                        SQLiteCommand cmd = conn.CreateCommand();
                         sql = $"CREATE TABLE {tableName} (ID INTEGER PRIMARY KEY ASC AUTOINCREMENT)";
                         cmd.CommandText = sql;
                         return cmd.ExecuteNonQuery() >= 0;
@@ -478,13 +472,12 @@ namespace RepositorySQLite
 
         public bool Update(string cmdText, string DBName)
         {
-            SQLiteConnection conn = null;
             try
             {
-                using (conn = new SQLiteConnection(GetConnectionString(DBName)))
+                using (SQLiteConnection conn = new SQLiteConnection(GetConnectionString(DBName)))
                 {
                     conn.Open();
-                    System.Data.SQLite.SQLiteCommand cmd = (System.Data.SQLite.SQLiteCommand)conn.CreateCommand();
+                    SQLiteCommand cmd = conn.CreateCommand();
                     cmd.CommandText = cmdText;
                     return cmd.ExecuteNonQuery() > 0;
                 }
@@ -514,11 +507,11 @@ namespace RepositorySQLite.Master
         {
             try
             {
-                using (System.Data.SQLite.SQLiteConnection connection = new System.Data.SQLite.SQLiteConnection(connectionString))
+                using (SQLiteConnection connection = new SQLiteConnection(connectionString))
                 {
                     connection.Open();
                     // 检查表是否已存在
-                    using (System.Data.SQLite.SQLiteCommand command = new System.Data.SQLite.SQLiteCommand("SELECT name FROM sqlite_master WHERE type='table' AND name=@name;", connection))
+                    using (SQLiteCommand command = new SQLiteCommand("SELECT name FROM sqlite_master WHERE type='table' AND name=@name;", connection))
                     {
                         command.Parameters.AddWithValue("@name", name);
                         object result = command.ExecuteScalar();
@@ -528,7 +521,7 @@ namespace RepositorySQLite.Master
                         }
                         else
                         {
-                            using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand(tableQuery, connection))
+                            using (SQLiteCommand cmd = new SQLiteCommand(tableQuery, connection))
                             {
                                 cmd.ExecuteNonQuery();
                             }
